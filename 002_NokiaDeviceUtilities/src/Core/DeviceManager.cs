@@ -1,9 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Text;
 using Nokia.Device.Utilities.Interface;
 using Nokia.Device.Utilities.Data;
