@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.Reflection;
-using System.Windows.Threading;
 using EvvoLor.Backends;
 using EvvoLor.DataContext;
 using EvvoLor.DataModel;

@@ -1,11 +1,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Reflection;

@@ -1,7 +1,6 @@
 using System;
 using System.Data.Linq.Mapping;
 using System.Data.Linq;
-using System.Windows;
 using EvvoLor.DataContext.Version1;
 using EvvoLor.DataContext.Version2;
 using EvvoLor;

@@ -1,6 +1,5 @@
 using System.Data.Linq.Mapping;
 using System.Data.Linq;
-using System.Windows;
 using Ionic.Zlib;
 using System.IO.IsolatedStorage;
 using System.Linq.Expressions;
@@ -8,7 +7,7 @@ using Microsoft.Phone.Data.Linq;
 
 namespace     EvvoLor.DataContext
 {
-    internal abstract class MelsanorDataContextBase : DataContext
+    internal abstract class MelsanorDataContextBase : System.Data.Linq.DataContext
     {
         public const string DBDefaultFile = "melsanor.sdf";
         public const string DBTempFile = "melsanorTEMP.sdf";

@@ -1,6 +1,5 @@
 using System.Data.Linq.Mapping;
 using System.Data.Linq;
-using System.Windows;
 using EvvoLor;
 using EvvoLor.Sync;
 using EvvoLor.Backends;

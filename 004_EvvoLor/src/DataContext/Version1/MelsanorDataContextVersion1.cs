@@ -1,10 +1,5 @@
 using System;
 using System.Linq;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Net.NetworkInformation;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
@@ -94,7 +89,7 @@ namespace EvvoLor.DataContext.Version1
                 }
 
                 // Sync table
-                IQueryable<MelsanorSyncRecord> syncQuery = from MelsanorSyncRecord o in SyncRecords select o;
+                IQueryable<MelsanorSyncRecord> syncQuery = from MelsanorSyncRecord o in migrationFrom.SyncRecords select o;
                 var syncQueryOffer = syncQuery.ToList();
 
                 foreach (MelsanorSyncRecord o in syncQueryOffer)

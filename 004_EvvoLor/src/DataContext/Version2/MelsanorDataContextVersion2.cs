@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Data.Linq.Mapping;
 using System.Data.Linq;
-using System.Windows;
 using EvvoLor;
 using EvvoLor.Sync;
 using EvvoLor.Backends;
@@ -10,7 +9,6 @@ using Ionic.Zlib;
 using System.Linq.Expressions;
 using EvvoLor.DataContext.Version1;
 using Microsoft.Phone.Data.Linq;
-using Microsoft.Phone.Data.Linq.Mapping;
 
 namespace EvvoLor.DataContext.Version2
 {
