@@ -1,8 +1,15 @@
+using System;
+using System.Collections.Generic;
 using System.IO.IsolatedStorage;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.Serialization;
 using EvvoLor;
 using EvvoLor.DataContext;
 using EvvoLor.DataModel;
+using MelsanorService;
+using Xunit;
 
 namespace Tests.Melsanor
 {
@@ -13,6 +20,9 @@ namespace Tests.Melsanor
     {
         [DataMember]
         public string text { get; set; }
+
+        [DataMember]
+        public new bool deleted { get { return base.deleted; } set { base.deleted = value; } }
     }
 
     [DataContract]
@@ -26,6 +36,31 @@ namespace Tests.Melsanor
 
     public static class Local
     {
+        /// <summary>The service stand-in, in this process; every client of the tests talks to it.</summary>
+        public static readonly MelsanorServiceHost Service;
+
+        static Local()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Service = new MelsanorServiceHost(port);
+            Environment.SetEnvironmentVariable("MELSANOR_SERVICE_URL", Service.Url);
+        }
+
+        /// <summary>Makes the call and waits for its callback to have answered the given number of times; returns the last answer.</summary>
+        public static T Wait<T>(Action<Action<T>> call, int answers = 1)
+        {
+            var received = new List<T>();
+            using (var done = new System.Threading.ManualResetEventSlim())
+            {
+                call(r => { lock (received) { received.Add(r); if (received.Count == answers) done.Set(); } });
+                Assert.True(done.Wait(TimeSpan.FromSeconds(20)), "no answer");
+            }
+            return received.Last();
+        }
+
         /// <summary>Points the library at a database file of its own, removed first.</summary>
         public static void UseDatabase(string file)
         {

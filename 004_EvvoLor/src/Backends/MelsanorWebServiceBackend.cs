@@ -148,6 +148,8 @@ namespace EvvoLor.Backends
 
             // set the service url and authentication headers
             configuration = ServiceConfigurationForEnvironment(environment);
+            // The MELSANOR_SERVICE_URL setting, when given, points the chosen environment at another service.
+            configuration.ServiceUrl = Environment.GetEnvironmentVariable("MELSANOR_SERVICE_URL") ?? configuration.ServiceUrl;
 			httpClient.ServiceUrl = configuration.ServiceUrl;
 			// At this point UserId and UserCountry are still null, because their setters ignore
 			// values set before the client exists. They take effect only when set after
