@@ -11,7 +11,7 @@ namespace Nokia.Maps.i18n
         /// The single source of texts behind every property. GetString calls it with no null check
         /// of its own, so it has to be assigned before the first property is read.
         /// </summary>
-        private static LocalizedResourceStrings.GetStringSignature localizedString;
+        private static LocalizedResourceStrings.GetStringSignature localizedString = key => AppResources.ResourceManager.GetString(key, AppResources.Culture);
         private static bool fallbackToDefaultLanguage;
         /// <summary>
         /// Every property below is a thin wrapper: the quoted key is what gets looked up, not the
