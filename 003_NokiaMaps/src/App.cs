@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
+using Nokia.Maps.Services;
 
 namespace Nokia.Maps
 {
@@ -18,6 +19,16 @@ namespace Nokia.Maps
             // 1 shows the compass where the device has one, 0 never.
             Resources["EnableCompass"] = 1;
             ApplicationLifetimeObjects.Add(new PhoneApplicationService());
+            ApplicationLifetimeObjects.Add(new AnalyticsService());
+
+            // The application's services; each is the current one from here on.
+            new Property();
+            new Favorites();
+            new Geocode();
+            new PlacesRequest();
+            new DirectionsSourceHost();
+            new AddressLookup();
+            new MapService();
 
             RootFrame = new PhoneApplicationFrame();
             RootFrame.Navigated += CompleteInitializePhoneApplication;

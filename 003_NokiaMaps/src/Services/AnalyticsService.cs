@@ -2,7 +2,6 @@ namespace Nokia.Maps.Services
 {
     using System;
     using System.Collections.Generic;
-    using System.Device.Location;
     using System.Diagnostics;
     using System.Globalization;
     using System.IO;
@@ -10,12 +9,9 @@ namespace Nokia.Maps.Services
     using System.Runtime.Serialization.Json;
     using System.Security.Cryptography;
     using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Documents;
     using System.Windows.Navigation;
     using Microsoft.Phone.Info;
     using Microsoft.Phone.Shell;
-    using Microsoft.Phone.Tasks;
     using Nokia.Maps.Services.Entities;
     using Nokia.Maps.Services.Entities.Place;
     using Nokia.Maps.Services.Events;
@@ -136,11 +132,8 @@ namespace Nokia.Maps.Services
         {
             AnalyticsService.Current = this;
 
-            // If app was tombstoned
-            if (PhoneApplicationService.Current.StartupMode == StartupMode.Activate)
-            {
-                GetLogLevel();
-            }
+            // The configured log level is read at every start, a launch as well as a reactivation.
+            GetLogLevel();
 
             if (Property.GetCurrent() != null)
             {
