@@ -3,6 +3,7 @@ using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using Nokia.Maps.Services;
+using Nokia.Maps.Services.Events;
 
 namespace Nokia.Maps
 {
@@ -29,6 +30,8 @@ namespace Nokia.Maps
             new DirectionsSourceHost();
             new AddressLookup();
             new MapService();
+            new MapEvents();
+            new Geocoding();
 
             RootFrame = new PhoneApplicationFrame();
             RootFrame.Navigated += CompleteInitializePhoneApplication;

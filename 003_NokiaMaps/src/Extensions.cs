@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Device.Location;
 using System.Windows;
 using Microsoft.Phone.Controls;
 
@@ -22,6 +24,22 @@ namespace Nokia.Maps
         public static PhoneApplicationFrame GetRootFrame(this Application application)
         {
             return application.RootVisual as PhoneApplicationFrame;
+        }
+
+        /// <summary>
+        /// Navigates the application's frame to the page.
+        /// </summary>
+        public static bool Navigate(this Application application, Uri source)
+        {
+            return application.GetRootFrame().Navigate(source);
+        }
+
+        /// <summary>
+        /// Whether the coordinate is a known position.
+        /// </summary>
+        public static bool IsValid(this GeoCoordinate coordinate)
+        {
+            return coordinate != null && !coordinate.IsUnknown;
         }
     }
 }

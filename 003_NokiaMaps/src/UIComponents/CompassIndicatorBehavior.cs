@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interactivity;
 using System.Windows.Media.Animation;
-using System.Windows.Resources;
 
 
 namespace Nokia.Maps.UIComponents

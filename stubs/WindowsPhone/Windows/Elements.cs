@@ -55,6 +55,11 @@ namespace System.Windows.Controls
         public string Text { get; set; }
     }
 
+    public class Image : FrameworkElement
+    {
+        public string Source { get; set; }
+    }
+
     public class UserControl : FrameworkElement
     {
         public UIElement Content { get; set; }

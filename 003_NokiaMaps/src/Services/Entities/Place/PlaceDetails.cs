@@ -16,6 +16,8 @@ namespace Nokia.Maps.Services.Entities.Place
         public string Region { get; set; }
         /// <summary>The place's position in the results it came with; -1 when none.</summary>
         public int RelativeRank { get; set; } = -1;
+        public PlaceImages Images { get; set; }
+        public ImageGallery Gallery { get; set; }
 
         public string GetPlaceId() { return PlaceId; }
         public string GetRegion() { return Region; }

@@ -1,0 +1,9 @@
+namespace Nokia.Maps.Services.Entities
+{
+    /// <summary>
+    /// How a place search is made.
+    /// </summary>
+    public class SearchOptions
+    {
+    }
+}
