@@ -29,75 +29,43 @@ namespace EvvoLor.Backends
         public override void Register<T>(MelsanorRequestHandle melsanorReqHandle, T localObject, Action<MelsanorResponse<T>> callback)
         {
             var response = new MelsanorResponse<T>();
-            lock (sync)
+            Run(response, () =>
             {
-                try
-                {
-                    Insert(new List<T> { localObject });
-                    response.Data = localObject;
-                    response.Status = MelsanorResponseStatus.Completed;
-                }
-                catch (Exception e)
-                {
-                    response.ErrorException = e;
-                }
-                DispatchResponse(response, callback);
-            }
+                Insert(new List<T> { localObject });
+                response.Data = localObject;
+            }, () => DispatchResponse(response, callback));
         }
 
         public override void Register<T>(MelsanorRequestHandle melsanorReqHandle, List<T> localObjects, Action<MelsanorMultiCreateResponse<T>> callback)
         {
             var response = new MelsanorMultiCreateResponse<T>();
-            lock (sync)
+            Run(response, () =>
             {
-                try
-                {
-                    Insert(localObjects);
-                    response.Data.AddRange(localObjects);
-                    response.Status = MelsanorResponseStatus.Completed;
-                }
-                catch (Exception e)
-                {
-                    response.ErrorException = e;
-                }
-                DispatchResponse(response, callback);
-            }
+                Insert(localObjects);
+                response.Data.AddRange(localObjects);
+            }, () => DispatchResponse(response, callback));
         }
 
         public override void RetrieveAll<T>(MelsanorRequestHandle melsanorReqHandle, Action<MelsanorListResponse<T>> callback, FilterOptions filter)
         {
-            Retrieve(callback, Rows<T>(filter));
+            Retrieve(callback, () => Rows<T>(filter));
         }
 
         public void RetrieveLocallyModified<T>(MelsanorRequestHandle melsanorReqHandle, Action<MelsanorListResponse<T>> callback) where T : MelsanorObject, new()
         {
-            Retrieve(callback, Rows<T>(FilterOptions.None).Where(o => o.locallyModified));
+            Retrieve(callback, () => Rows<T>(FilterOptions.None).Where(o => o.locallyModified));
         }
 
         public override void RetrieveById<T>(MelsanorRequestHandle melsanorReqHandle, string id, Action<MelsanorResponse<T>> callback)
         {
             var response = new MelsanorResponse<T>();
-            lock (sync)
+            Run(response, () =>
             {
-                try
-                {
-                    MelsanorDataObject row = Rows<T>(FilterOptions.None).FirstOrDefault(o => id != null && o.id == id);
-                    if (row == null)
-                    {
-                        response.ErrorException = new MelsanorResultNotFoundException(string.Format("No local {0} with id {1}", typeof(T).Name, id));
-                    }
-                    else
-                    {
-                        response.Data = ToObject<T>(row);
-                        response.Status = MelsanorResponseStatus.Completed;
-                    }
-                }
-                catch (Exception e)
-                {
-                    response.ErrorException = e;
-                }
-                DispatchResponse(response, callback);
-            }
+                MelsanorDataObject row = Rows<T>(FilterOptions.None).FirstOrDefault(o => id != null && o.id == id);
+                if (row == null)
+                    throw new MelsanorResultNotFoundException(string.Format("No local {0} with id {1}", typeof(T).Name, id));
+                response.Data = ToObject<T>(row);
+            }, () => DispatchResponse(response, callback));
         }
 
         public void Update<T>(MelsanorRequestHandle melsanorReqHandle, T localObject) where T : MelsanorObject, new()
@@ -108,46 +76,28 @@ namespace EvvoLor.Backends
         public override void Update<T>(MelsanorRequestHandle melsanorReqHandle, T localObject, Action<MelsanorResponse<T>> callback)
         {
             var response = new MelsanorResponse<T>();
-            lock (sync)
+            Run(response, () =>
             {
-                try
-                {
-                    MelsanorDataObject row = Find<T>(localObject);
-                    row.locallyModified = localObject.locallyModified;
-                    row.id = localObject.id;
-                    row.clientId = localObject.clientId;
-                    row.deleted = localObject.deleted;
-                    row.data = MelsanorJsonConverter.Serialize(localObject);
-                    row.melsanorObject = localObject;
-                    melsanorDB.SubmitChanges();
-                    response.Data = localObject;
-                    response.Status = MelsanorResponseStatus.Completed;
-                }
-                catch (Exception e)
-                {
-                    response.ErrorException = e;
-                }
-                DispatchResponse(response, callback);
-            }
+                MelsanorDataObject row = Find<T>(localObject);
+                row.locallyModified = localObject.locallyModified;
+                row.id = localObject.id;
+                row.clientId = localObject.clientId;
+                row.deleted = localObject.deleted;
+                row.data = MelsanorJsonConverter.Serialize(localObject);
+                row.melsanorObject = localObject;
+                melsanorDB.SubmitChanges();
+                response.Data = localObject;
+            }, () => DispatchResponse(response, callback));
         }
 
         public override void Delete<T>(MelsanorRequestHandle melsanorReqHandle, T localObject, Action<MelsanorResponse> callback)
         {
             var response = new MelsanorResponse();
-            lock (sync)
+            Run(response, () =>
             {
-                try
-                {
-                    melsanorDB.DataObjects.DeleteOnSubmit(Find<T>(localObject));
-                    melsanorDB.SubmitChanges();
-                    response.Status = MelsanorResponseStatus.Completed;
-                }
-                catch (Exception e)
-                {
-                    response.ErrorException = e;
-                }
-                DispatchResponse(response, callback);
-            }
+                melsanorDB.DataObjects.DeleteOnSubmit(Find<T>(localObject));
+                melsanorDB.SubmitChanges();
+            }, () => DispatchResponse(response, callback));
         }
 
         public void DeleteUserData<T>(MelsanorRequestHandle melsanorReqHandle) where T : MelsanorObject, new()
@@ -158,21 +108,12 @@ namespace EvvoLor.Backends
         public override void DeleteUserData<T>(MelsanorRequestHandle melsanorReqHandle, Action<MelsanorResponse> callback)
         {
             var response = new MelsanorResponse();
-            lock (sync)
+            Run(response, () =>
             {
-                try
-                {
-                    foreach (MelsanorDataObject row in Rows<T>(FilterOptions.None))
-                        melsanorDB.DataObjects.DeleteOnSubmit(row);
-                    melsanorDB.SubmitChanges();
-                    response.Status = MelsanorResponseStatus.Completed;
-                }
-                catch (Exception e)
-                {
-                    response.ErrorException = e;
-                }
-                DispatchResponse(response, callback);
-            }
+                foreach (MelsanorDataObject row in Rows<T>(FilterOptions.None))
+                    melsanorDB.DataObjects.DeleteOnSubmit(row);
+                melsanorDB.SubmitChanges();
+            }, () => DispatchResponse(response, callback));
         }
 
         public int Count<T>(FilterOptions filter) where T : MelsanorObject, new()
@@ -199,22 +140,34 @@ namespace EvvoLor.Backends
                 return ToObject<T>(Rows<T>(FilterOptions.None).FirstOrDefault(o => clientId != null && o.clientId == clientId));
         }
 
-        private void Retrieve<T>(Action<MelsanorListResponse<T>> callback, IEnumerable<MelsanorDataObject> rows) where T : MelsanorObject, new()
+        private void Retrieve<T>(Action<MelsanorListResponse<T>> callback, Func<IEnumerable<MelsanorDataObject>> rows) where T : MelsanorObject, new()
         {
             var response = new MelsanorListResponse<T>();
+            Run(response, () =>
+            {
+                response.Data = rows().Select(ToObject<T>).ToList();
+                response.Count = response.Total = response.Data.Count;
+            }, () => DispatchResponse(response, callback));
+        }
+
+        /// <summary>
+        /// Does the work under the storage lock: the response is Completed, or carries the exception the
+        /// work threw; then it is dispatched.
+        /// </summary>
+        private static void Run(MelsanorResponse response, Action work, Action dispatch)
+        {
             lock (sync)
             {
                 try
                 {
-                    response.Data = rows.Select(ToObject<T>).ToList();
-                    response.Count = response.Total = response.Data.Count;
+                    work();
                     response.Status = MelsanorResponseStatus.Completed;
                 }
                 catch (Exception e)
                 {
                     response.ErrorException = e;
                 }
-                DispatchResponse(response, callback);
+                dispatch();
             }
         }
 
