@@ -19,17 +19,14 @@ namespace Tests.Maps
         {
             AnalyticsSession.Events.Clear();
             AnalyticsSession.Lifecycle.Clear();
-            return Phone.Run(() =>
+            var launched = Phone.Launch(app =>
             {
-                var app = new App();
                 Property.GetCurrent().SetSendFeedbackEnabled(feedback);
                 if (activate)
                     Microsoft.Phone.Shell.PhoneApplicationService.Current.StartupMode = Microsoft.Phone.Shell.StartupMode.Activate;
-                foreach (var service in app.ApplicationLifetimeObjects.OfType<System.Windows.IApplicationService>())
-                    service.StartService(new System.Windows.ApplicationServiceContext());
-                app.RootFrame.Navigate(new Uri(OpenSoftwarePage.PageUrl, UriKind.Relative));
-                return app;
             });
+            Phone.Run(() => launched.RootFrame.Navigate(new Uri(OpenSoftwarePage.PageUrl, UriKind.Relative)));
+            return launched;
         }
 
         public static void DeleteUserFile()

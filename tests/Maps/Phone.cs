@@ -20,12 +20,13 @@ namespace Tests.Maps
             return result;
         }
 
-        /// <summary>Creates App and starts the services of its lifetime objects, as a launch does.</summary>
-        public static App Launch()
+        /// <summary>Creates App, lets the phone set it up, and starts the services of its lifetime objects, as a launch does.</summary>
+        public static App Launch(Action<App> beforeStart = null)
         {
             return Run(() =>
             {
                 var app = new App();
+                beforeStart?.Invoke(app);
                 foreach (var service in app.ApplicationLifetimeObjects.OfType<IApplicationService>())
                     service.StartService(new ApplicationServiceContext());
                 return app;

@@ -107,12 +107,13 @@ namespace EvvoLor.Backends
                     response.Status = MelsanorResponseStatus.Completed;
                 }
             }
-            catch (WebException e)
+            catch (Exception e)
             {
                 response.Status = MelsanorResponseStatus.Error;
                 response.ErrorException = e;
                 response.ErrorMessage = e.Message;
-                using (var webResponse = e.Response as HttpWebResponse)
+                // A server error carries its HTTP status and, as its body, a MelsanorErrorStructure.
+                using (var webResponse = (e as WebException)?.Response as HttpWebResponse)
                 {
                     if (webResponse != null)
                     {
@@ -129,12 +130,6 @@ namespace EvvoLor.Backends
                         }
                     }
                 }
-            }
-            catch (Exception e)
-            {
-                response.Status = MelsanorResponseStatus.Error;
-                response.ErrorException = e;
-                response.ErrorMessage = e.Message;
             }
             return response;
         }

@@ -83,12 +83,13 @@ namespace System.Data.Linq
             foreach (var (id, entry) in loaded.ToList())
             {
                 var current = DatabaseFile.ToRow(entry.Entity);
-                if (current.ToJsonString() == entry.Row)
+                string currentJson = current.ToJsonString();
+                if (currentJson == entry.Row)
                     continue;
                 var row = rows.FirstOrDefault(r => r[key.Name].ToJsonString() == id)?.AsObject();
                 if (row != null)
                     Write(row, current, columns);
-                loaded[id] = (entry.Entity, current.ToJsonString());
+                loaded[id] = (entry.Entity, currentJson);
             }
             foreach (var entity in inserts)
             {

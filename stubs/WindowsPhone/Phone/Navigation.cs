@@ -60,9 +60,9 @@ namespace Microsoft.Phone.Controls
 
         private static object CreatePage(Uri source)
         {
-            var xaml = XamlLoader.Read(source);
+            var (assembly, xaml) = XamlLoader.Read(source);
             string className = (string)xaml.Attribute(System.Xml.Linq.XName.Get("Class", "http://schemas.microsoft.com/winfx/2006/xaml"));
-            return Activator.CreateInstance(XamlLoader.Resolve(source).Assembly.GetType(className, true));
+            return Activator.CreateInstance(assembly.GetType(className, true));
         }
     }
 }

@@ -26,20 +26,21 @@ namespace System.Windows
             return (assembly, text.Substring(component + ";component/".Length));
         }
 
-        internal static XElement Read(Uri uri)
+        /// <summary>The XAML the URI names, with the assembly that holds it.</summary>
+        internal static (Assembly Assembly, XElement Xaml) Read(Uri uri)
         {
             var (assembly, path) = Resolve(uri);
             using (Stream stream = assembly.GetManifestResourceStream(path))
             {
                 if (stream == null)
                     throw new IOException("No XAML resource " + path + " in " + assembly.GetName().Name);
-                return XElement.Load(stream);
+                return (assembly, XElement.Load(stream));
             }
         }
 
         internal static void Load(FrameworkElement component, Uri uri)
         {
-            Fill(component, Read(uri));
+            Fill(component, Read(uri).Xaml);
         }
 
         private static void Fill(FrameworkElement element, XElement xaml)

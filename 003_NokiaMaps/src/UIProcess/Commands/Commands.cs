@@ -12,7 +12,8 @@ namespace Nokia.Maps.UIProcess.Commands
     /// </summary>
     public abstract class CommandBase : ICommand
     {
-        public event EventHandler CanExecuteChanged;
+        /// <summary>A command can always execute, so this never changes.</summary>
+        public event EventHandler CanExecuteChanged { add { } remove { } }
 
         public virtual bool CanExecute(object parameter)
         {
@@ -23,11 +24,6 @@ namespace Nokia.Maps.UIProcess.Commands
         {
             if (Geocode.Current != null)
                 Geocode.Current.OnCommandExecuted(this, new AnalyticsEventArgs(parameter as Dictionary<object, object> ?? new Dictionary<object, object>()));
-        }
-
-        protected void OnCanExecuteChanged()
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 
