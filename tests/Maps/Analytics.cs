@@ -15,12 +15,13 @@ namespace Tests.Maps
     /// <summary>Launches the application with usage feedback as asked and reads what the analytics session got.</summary>
     public static class Analytics
     {
-        public static App Launch(bool feedback = true, bool activate = false)
+        public static App Launch(bool feedback = true, bool activate = false, int logLevel = 1)
         {
             AnalyticsSession.Events.Clear();
             AnalyticsSession.Lifecycle.Clear();
             var launched = Phone.Launch(app =>
             {
+                app.Resources["IAALogLevel"] = logLevel;
                 Property.GetCurrent().SetSendFeedbackEnabled(feedback);
                 if (activate)
                     Microsoft.Phone.Shell.PhoneApplicationService.Current.StartupMode = Microsoft.Phone.Shell.StartupMode.Activate;

@@ -85,10 +85,12 @@ namespace Tests.Maps
             Assert.True(double.Parse(search["Duration"]) >= double.Parse(search["WaitForResponseDuration"]));
         }
 
-        [Fact]
-        public void NearbyQueryIsLoggedWithItsCategory()
+        [Theory]
+        [InlineData(1)]
+        [InlineData(3)]
+        public void NearbyQueryIsLoggedWithItsCategory(int logLevel)
         {
-            Launch();
+            Launch(logLevel: logLevel);
             Phone.Run(() =>
             {
                 Request(PlacesRequest.GetCurrent(), RequestKind.nearby_search, "restaurants", new PlaceDetails[0]);
@@ -258,6 +260,16 @@ namespace Tests.Maps
                 new Call().Execute(Parameters(NACObjectKeys.Context, ActionContext.map));
             });
             Assert.Equal("map-favorite", Logged(NACActivity.CallPlace)["Context"]);
+
+            Launch();
+            Phone.Run(() =>
+            {
+                var place = new SharedPlace { PlaceId = "p2", Name = "p2" };
+                Request(PlacesRequest.GetCurrent(), RequestKind.Place, place.Name, place);
+                Favorites.GetCurrent().Add(place);
+            });
+            Assert.Equal("p2", Logged(NACActivity.FavoriteAdded)["PlaceId"]);
+            Assert.False(Logged(NACActivity.FavoriteAdded).ContainsKey("Context"));
         }
     }
 }

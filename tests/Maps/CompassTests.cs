@@ -93,6 +93,7 @@ namespace Tests.Maps
             Show();
             Assert.Equal(395, RotatedTo(350));
             Assert.Equal(360, Phone.Run(() => indicator.RotateCompassAnimation.From));
+            Assert.Equal(46, RotatedTo(1));
             Phone.Run(() => behavior.Detach());
         }
 
@@ -103,6 +104,8 @@ namespace Tests.Maps
             Assert.Equal(145, RotatedTo(100));
             Assert.Equal(145, RotatedTo(190));
             Assert.Equal(157, RotatedTo(112));
+            Assert.Equal(157, RotatedTo(200));
+            Assert.Equal(246, RotatedTo(201));
             Phone.Run(() => behavior.Detach());
         }
 

@@ -16,6 +16,7 @@ namespace Tests.Maps
             new PlaceImage { Src = "soup.jpg", Category = Food },
             new PlaceImage { Src = "hall.jpg", Category = Interior },
             new PlaceImage { Src = "cake.jpg", Category = Food },
+            new PlaceImage { Src = "logo.png" },
         };
 
         private static ShowFullScreenImageCommand Command(params PlaceImageReference[] galleries)
@@ -56,7 +57,7 @@ namespace Tests.Maps
         [Fact]
         public void ImageWithoutCategoryOpensNothing()
         {
-            Assert.Null(Tap(Command(Food), new PlaceImage { Src = "logo.png" }));
+            Assert.Null(Tap(Command(Food), Images[3]));
         }
     }
 }

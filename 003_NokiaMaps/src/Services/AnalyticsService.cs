@@ -111,10 +111,14 @@ namespace Nokia.Maps.Services
                     UnRegister();
                 }
 
-                // If the session reports that logging is impossible, the flag keeps its old value
-                // even though Register or UnRegister has already run above.
+                // If the session reports that logging is impossible, the flag keeps its old value,
+                // and what Register or UnRegister did above is undone so the handlers match it.
                 if(_nac != null && !_nac.AnalyticsLoggingPossible)
                 {
+                    if (value && !_analyticsEnabled)
+                        UnRegister();
+                    else if (!value && _analyticsEnabled)
+                        Register();
                     return;
                 }
 
@@ -265,9 +269,9 @@ namespace Nokia.Maps.Services
         private void LogNACRequest(NACActivity NACActivity, Dictionary<object, object> parameters)
         {
             // Events are logged only when analytics is on, a session exists, and the configured
-            // level is at or below the activity's level. With level None (0) everything except
-            // activity None passes, so the SetEnabled call in the setter does the final gating.
-            if (AnalyticsEnabled && ((int)_nacLogLevel <= (int)GetRequestLogLevel(NACActivity)) && _nac != null)
+            // level includes the activity's level: usage events are logged at UsageEvents,
+            // KeyPerformanceIndicators and All, and never at None.
+            if (AnalyticsEnabled && ((int)_nacLogLevel >= (int)GetRequestLogLevel(NACActivity)) && _nac != null)
             {
                 if (String.IsNullOrEmpty(_currentPage))
                 {
@@ -373,10 +377,10 @@ namespace Nokia.Maps.Services
                 if (item.Key.GetType() == typeof(NACLogParameters))
                 {
                     string parameter = item.Value != null ? item.Value.ToString() : string.Empty;
-                    // When Context is still "none" it is not sent. This check assumes Context has
-                    // a non-null value.
+                    // When Context is still "none" it is not sent; a null Context is empty and not
+                    // sent either.
                     bool isEmptyContext = (NACLogParameters)item.Key == NACLogParameters.Context &&
-                                          item.Value.ToString() == ActionContext.none.ToString();
+                                          parameter == ActionContext.none.ToString();
 
                     // The request id goes out under the header-style name
                     // "X-NoSE-Client-RequestID", not the enum name. Only the first non-empty value
@@ -635,6 +639,7 @@ namespace Nokia.Maps.Services
             {
                 PhoneApplicationService.Current.Activated -= this.OnActivated;
                 PhoneApplicationService.Current.Deactivated -= this.OnDeactivated;
+                PhoneApplicationService.Current.Closing -= this.OnClosing;
             }
 
             if (PlacesRequest.GetCurrent() != null)
@@ -653,6 +658,12 @@ namespace Nokia.Maps.Services
             {
                 Geocode.Current.CommandExecuted -= new EventHandler<AnalyticsEventArgs>(this.CallFeatureSelected);
                 Geocode.Current.RequestStarted -= new EventHandler<AnalyticsEventArgs>(this.ActionStarted);
+            }
+
+            if (AddressLookup.GetCurrent() != null)
+            {
+                ((IResultSource)AddressLookup.GetCurrent()).RemoveRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnAddressLookupStarted));
+                ((IResultSource)AddressLookup.GetCurrent()).RemoveCommandCompletedListener(new CommandCompletedListener(this.ActionCompleted));
             }
 
             if (Favorites.GetCurrent() != null)

@@ -344,8 +344,8 @@ namespace Nokia.Maps.UIComponents
 
                     trueHeading = currentReading.TrueHeading;
 
-                    //calculate the change
-                    deltaCurrent = (deltaCount > 0) ? Math.Abs(trueHeading - compassDeltas[deltaCount - 1]) : 30;
+                    //calculate the change, the shorter way round: 359 to 1 is a change of 2
+                    deltaCurrent = (deltaCount > 0) ? Math.Abs(Helpers.SmoothOutValue(trueHeading, compassDeltas[deltaCount - 1]) - compassDeltas[deltaCount - 1]) : 30;
 
                     deltaGlobal = SmoothenTrueHeading(compassDeltas, deltaCount, true);
 
@@ -355,9 +355,11 @@ namespace Nokia.Maps.UIComponents
                     deltaValue = Math.Abs(compassDeltas[0] - deltaGlobal);
 
                     // A jump of more than 80 degrees from the previous sample is dropped as noise
-                    // without being stored, so one spike neither animates nor resets the buffer.
+                    // without being stored or animated. The buffer is emptied, so the next reading
+                    // restarts from itself and a real fast turn is followed.
                     if (deltaCurrent > 80)
                     {
+                        deltaCount = 0;
                         return;
                     }
 

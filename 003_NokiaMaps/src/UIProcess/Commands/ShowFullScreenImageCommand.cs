@@ -58,7 +58,8 @@ namespace Nokia.Maps.UIProcess.Commands
                     {
 						foreach (PlaceImage item in _parameter.Place.Images.Items)
 						{
-                            if (((PlaceEntity)category).Category == ((PlaceEntity)item.Category).Category)
+                            // Images without a category belong to no gallery.
+                            if (item.Category != null && ((PlaceEntity)category).Category == ((PlaceEntity)item.Category).Category)
 							{
 								imagesList.Add(item);
 							}
