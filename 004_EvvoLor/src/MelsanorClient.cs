@@ -127,11 +127,18 @@ namespace EvvoLor
             	    }
 
 					// Register the newly fetched objects
+					bool stored = false;
 					cache.Register<T>(melsanorReqHandle, newObjects, registerResponse => {
 						if (registerResponse.Status == MelsanorResponseStatus.Completed) {
 							response.New.AddRange(registerResponse.Data);
+							stored = true;
+						}
+						else {
+							DispatchResponse<T>(new MelsanorSynchronizeResponse<T>(registerResponse), callback, string.Format("Failed to synchronize local {0}", typeof(T).Name));
 						}
 					});
+					// A failed store keeps the last sync time, so the next sync fetches those objects again.
+					if (!stored) return;
 
             	    // Uses the server's timestamp from this response, not the device clock, so the
             	    // next sync asks for changes after this one.
@@ -309,7 +316,9 @@ namespace EvvoLor
                             localObject.locallyModified = false;
                             cache.Update(melsanorReqHandle, localObject, updateResponse => {
 						        if (updateResponse.Status != MelsanorResponseStatus.Completed) {
-						       		DispatchResponse(response, callback, string.Format("Failed to register {0} object: {1}", typeof(T), response.HttpStatusDescription));
+						       		// The caller is answered once, after the loop, with this error.
+						       		response.Status = MelsanorResponseStatus.Error;
+						       		response.ErrorMessage = string.Format("Failed to register {0} object: {1}", typeof(T), response.HttpStatusDescription);
 						       	}
 						   	});
                         }
@@ -420,7 +429,8 @@ namespace EvvoLor
 				    List<T> localObjects = new List<T>();
 
 				    // Each remote object is merged into the cache. Unknown ones are registered,
-				    // and ones matched by id or clientId are overwritten with server values.
+				    // and ones matched by id or clientId are overwritten with server values, unless
+				    // the cached one has local changes still to push.
 				    foreach (T remoteObject in response.Data) {
 				        cache.RetrieveById<T>(melsanorReqHandle, remoteObject.id, cacheResponse => {
 				            T localObject = cacheResponse.Data;
@@ -439,9 +449,11 @@ namespace EvvoLor
 				                }
 				            }
 				            else {
-				                SyncLocalObjectFromRemoteObject((T) localObject, remoteObject);
-				                localObject.locallyModified = false;
-				                cache.Update(melsanorReqHandle, localObject);
+				                if (!localObject.locallyModified) {
+				                    SyncLocalObjectFromRemoteObject((T) localObject, remoteObject);
+				                    localObject.locallyModified = false;
+				                    cache.Update(melsanorReqHandle, localObject);
+				                }
 				                localObjects.Add(localObject);
 				            }
 				        });
@@ -510,13 +522,16 @@ namespace EvvoLor
 			        }
 
 			        // The fetched object is stored locally: registered if unknown, or overwritten
-			        // and marked unmodified if present.
+			        // and marked unmodified if present without local changes still to push.
 			        if (scope.IsLocalOperation()) {
 			            T remoteObject = response.Data;
 			            cache.RetrieveById<T>(melsanorReqHandle, remoteObject.id, cacheResponse => {
 			                T localObject = cacheResponse.Data;
 			                if (localObject == null) {
 			                    cache.Register(melsanorReqHandle, remoteObject, callback);
+			                }
+			                else if (localObject.locallyModified) {
+			                    DispatchResponse(cacheResponse, callback);
 			                }
 			                else { // update it
 			                    SyncLocalObjectFromRemoteObject(localObject, remoteObject);
@@ -647,16 +662,15 @@ namespace EvvoLor
 			if (localObject == null) { throw new ArgumentNullException(); }
 			
 
-			MelsanorResponse response = new MelsanorResponse();
+			MelsanorResponse response = new MelsanorResponse { Status = MelsanorResponseStatus.Completed };
 			// Only objects with a local row (localId > 0) are deleted from the cache. The cache
-			// response replaces the default one when its callback runs before Delete returns.
+			// response replaces the default, completed one when its callback runs before Delete returns.
 			if (scope.IsLocalOperation() && localObject.localId > 0) {
 				cache.Delete<T>(melsanorReqHandle, localObject, cacheResponse => response = cacheResponse);
 			}
 			
 			// If we still haven't got an id we'll return here
 			if (localObject.id == null || !scope.IsRemoteOperation()) {
-				response.Status = MelsanorResponseStatus.Completed;
 				DispatchResponse(response, callback);
 				
 				return melsanorReqHandle;

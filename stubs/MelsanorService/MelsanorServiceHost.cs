@@ -2,7 +2,7 @@
 // kept in memory per type and creator; the service assigns ids and created/updated times (milliseconds since
 // 1970) and answers failures with an HTTP error and a body { errorCode, errorMessage }.
 //   POST   /{type}               create one object, or many when the body is { "data": [...] }
-//   GET    /{type}?q=creatorId=U[&deleted=false]&startIndex=I&count=N[&since=T]
+//   GET    /{type}?q=creatorId=U[&deleted=false]&startIndex=I&count=N[&since=T]   (an empty page has data null)
 //   GET | PUT | DELETE /{type}/{id}
 //   DELETE /userData/{type}      delete the data of type of the user named by the userId header
 using System;
@@ -165,7 +165,7 @@ namespace MelsanorService
             int startIndex = int.Parse(query["startIndex"] ?? "0");
             int count = int.Parse(query["count"] ?? "50");
             var page = all.Skip(startIndex).Take(count).Select(o => (JsonNode)o.DeepClone()).ToArray();
-            return new JsonObject { ["total"] = all.Count, ["startIndex"] = startIndex, ["count"] = page.Length, ["data"] = new JsonArray(page) };
+            return new JsonObject { ["total"] = all.Count, ["startIndex"] = startIndex, ["count"] = page.Length, ["data"] = page.Length > 0 ? new JsonArray(page) : null };
         }
 
         private List<JsonObject> Of(string type)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EvvoLor;
+using EvvoLor.DataModel;
 using Xunit;
 
 namespace Tests.Melsanor
@@ -30,6 +31,10 @@ namespace Tests.Melsanor
 
             var stored = All<Note>(Local.Client()).Single();
             Assert.Equal(("milk", response.Data.localId, response.Data.clientId), (stored.text, stored.localId, stored.clientId));
+
+            var user = new SocialUser { nameGiven = "Ann", deleted = true };
+            client.Register(user, r => { }, L);
+            Assert.True(client.melsanorDB.DataObjects.Single(o => o.localId == user.localId).deleted);
         }
 
         [Fact]

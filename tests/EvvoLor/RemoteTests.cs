@@ -49,6 +49,13 @@ namespace Tests.Melsanor
             var all = Local.Wait<MelsanorListResponse<Note>>(cb => client.RetrieveAll(cb), answers: 2);
             Assert.Equal(60, all.Data.Select(n => n.id).Distinct().Count());
             Assert.Equal(60, Local.Wait<MelsanorListResponse<Note>>(cb => client.RetrieveAll(cb, OperationScope.LocalScope)).Data.Count);
+
+            var mine = client.LocalMelsanorObject<Note>(all.Data[0].localId);
+            mine.text = "edited here";
+            client.Update(mine, r => { }, OperationScope.LocalScope);
+            Local.Wait<MelsanorListResponse<Note>>(cb => client.RetrieveAll(cb), answers: 2);
+            var kept = client.LocalMelsanorObject<Note>(mine.localId);
+            Assert.Equal(("edited here", true), (kept.text, kept.locallyModified));
         }
 
         [Fact]
@@ -61,6 +68,13 @@ namespace Tests.Melsanor
             var fetched = Local.Wait<MelsanorResponse<Note>>(cb => client.RetrieveById(note.id, cb), answers: 2);
             Assert.Equal(("x", note.clientId), (fetched.Data.text, fetched.Data.clientId));
             Assert.Equal("x", client.LocalMelsanorObject<Note>(fetched.Data.localId).text);
+
+            var mine = client.LocalMelsanorObject<Note>(fetched.Data.localId);
+            mine.text = "edited here";
+            client.Update(mine, r => { }, OperationScope.LocalScope);
+            var again = Local.Wait<MelsanorResponse<Note>>(cb => client.RetrieveById(note.id, cb), answers: 2);
+            var kept = client.LocalMelsanorObject<Note>(mine.localId);
+            Assert.Equal(("edited here", "edited here", true), (again.Data.text, kept.text, kept.locallyModified));
         }
 
         [Fact]

@@ -532,7 +532,8 @@ namespace EvvoLor.Backends
                     melsanorResponse.Count = listData.count;
                     melsanorResponse.StartIndex = listData.startIndex;
                     melsanorResponse.Total = listData.total;
-                    melsanorResponse.Data = listData.data;
+                    // A page without data, as for an empty collection, keeps the empty list.
+                    melsanorResponse.Data = listData.data ?? melsanorResponse.Data;
                 }
                 catch (Exception e)
                 {
@@ -640,8 +641,7 @@ namespace EvvoLor.Backends
 						return;
 
 					}
-					// When a completed page has null Data, neither recursion nor callback happens
-					// in this branch.
+					// A completed page always has Data: a page the server sent without data is empty.
 					if (melsanorResponse.Data != null)
 					{
                         remObjs.AddRange(melsanorResponse.Data);

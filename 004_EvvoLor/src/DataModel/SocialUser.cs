@@ -16,7 +16,7 @@ namespace EvvoLor.DataModel
         /// <summary>
         /// Defaults to false, so a new user reads as not deleted until this is set.
         /// </summary>
-        public bool deleted
+        public override bool deleted
         {
             get { return _deleted; }
             set
