@@ -28,15 +28,19 @@ namespace Tests.DeviceUtilities
         [Fact]
         public void DeviceDetailsComeFromThePlatform()
         {
+            int pinned = Microsoft.Phone.InteropServices.GCHandle.Allocated;
             Assert.Equal("356938035643809", Device().GetDeviceDetails().IMEI);
+            Assert.Equal(pinned, Microsoft.Phone.InteropServices.GCHandle.Allocated);
         }
 
         [Fact]
         public void ActiveSimDetailsComeFromThePlatform()
         {
+            int pinned = Microsoft.Phone.InteropServices.GCHandle.Allocated;
             var sim = Device().GetActiveSimDetails();
             Assert.Equal(("310260123456789", "310", "26", "0123456789", "1234", "5678"),
                 (sim.IMSI, sim.MCC, sim.MNC, sim.BaseMSIN, sim.LAC, sim.CellId));
+            Assert.Equal(pinned, Microsoft.Phone.InteropServices.GCHandle.Allocated);
         }
 
         [Fact]

@@ -92,7 +92,8 @@ namespace Nokia.Device.Utilities.Core
             // DeviceData.
             if (_available)
             {
-                // The buffer is pinned so that native code can write into it at a fixed address.
+                // The buffer is pinned so that native code can write into it at a fixed address,
+                // and freed once read.
                 // The returned length is trusted to be at most 32.
                 byte[] imeiData = new byte[32];
                 Microsoft.Phone.InteropServices.GCHandle bufferText = Microsoft.Phone.InteropServices.GCHandle.Alloc(imeiData, GCHandleType.Pinned);
@@ -110,6 +111,7 @@ namespace Nokia.Device.Utilities.Core
                     string imeiString = Encoding.UTF8.GetString(imeiDevice, 0, imeiLength);
                     deviceData = new DeviceData(imeiString);
                 }
+                bufferText.Free();
             }
             return deviceData;
         }
@@ -175,6 +177,7 @@ namespace Nokia.Device.Utilities.Core
                         simData = new SimData(subscriberId, Convert.ToString(mcc), mncString, CalculateBaseMSIN(subscriberId, mcc, mncString), Convert.ToString(lac), Convert.ToString(cellId));
                     }
                 }
+                bufferText.Free();
             }
             return simData;
         }

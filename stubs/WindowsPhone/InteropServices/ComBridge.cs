@@ -19,9 +19,19 @@ namespace Microsoft.Phone.InteropServices
     {
         private System.Runtime.InteropServices.GCHandle handle;
 
+        /// <summary>Handles allocated and not yet freed, in this process.</summary>
+        public static int Allocated { get; private set; }
+
         public static GCHandle Alloc(object value, GCHandleType type)
         {
+            Allocated++;
             return new GCHandle { handle = System.Runtime.InteropServices.GCHandle.Alloc(value, type) };
+        }
+
+        public void Free()
+        {
+            handle.Free();
+            Allocated--;
         }
 
         public IntPtr AddrOfPinnedObject()
