@@ -451,7 +451,6 @@ namespace EvvoLor
 				            else {
 				                if (!localObject.locallyModified) {
 				                    SyncLocalObjectFromRemoteObject((T) localObject, remoteObject);
-				                    localObject.locallyModified = false;
 				                    cache.Update(melsanorReqHandle, localObject);
 				                }
 				                localObjects.Add(localObject);
