@@ -450,7 +450,7 @@ namespace EvvoLor
 				            }
 				            else {
 				                if (!localObject.locallyModified) {
-				                    SyncLocalObjectFromRemoteObject((T) localObject, remoteObject);
+				                    SyncLocalObjectFromRemoteObject(localObject, remoteObject);
 				                    cache.Update(melsanorReqHandle, localObject);
 				                }
 				                localObjects.Add(localObject);

@@ -727,11 +727,11 @@ namespace EvvoLor.Backends
 				// recursive calls.
 				melsanorMCResponse.RequestHandle = melsanorReqHandle;
 				// Folds each batch's status into the running response. The first condition copies
-				// the batch status only while the running status is still at its zero value. The
+				// the batch status only while the running status is still None. The
 				// second overwrites it whenever a batch did not complete, so the result reports
 				// the last failing batch. A batch that completes after an earlier failure leaves
 				// the earlier failure in place.
-				if ((melsanorMCResponse.Status != melsanorResponse.Status && (int) melsanorMCResponse.Status == 0)
+				if ((melsanorMCResponse.Status != melsanorResponse.Status && melsanorMCResponse.Status == MelsanorResponseStatus.None)
 						|| melsanorResponse.Status != MelsanorResponseStatus.Completed)
 				{
 					melsanorMCResponse.Status = melsanorResponse.Status;

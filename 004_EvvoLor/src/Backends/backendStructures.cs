@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-namespace     EvvoLor.Backends
+namespace EvvoLor.Backends
 {
     /// <summary>
     /// Sent as the body of a multi-create call. With no Name on the DataMember, the wire field is

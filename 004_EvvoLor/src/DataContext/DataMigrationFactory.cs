@@ -8,7 +8,7 @@ using EvvoLor.Sync;
 using EvvoLor.Backends;
 using Ionic.Zlib;
 
-namespace     EvvoLor.DataContext
+namespace EvvoLor.DataContext
 {
     internal class DatabaseVersion
     {
@@ -19,7 +19,7 @@ namespace     EvvoLor.DataContext
             {
                 // 2 applies unless a test has set a value. Any negative value means no override.
                 if (_LatestVersion < 0)
-                    return 2;
+                    return (int)DatabaseVersionEnum.Version2;
                 return _LatestVersion;
             }
         }

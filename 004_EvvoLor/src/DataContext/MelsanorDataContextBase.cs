@@ -5,7 +5,7 @@ using System.IO.IsolatedStorage;
 using System.Linq.Expressions;
 using Microsoft.Phone.Data.Linq;
 
-namespace     EvvoLor.DataContext
+namespace EvvoLor.DataContext
 {
     internal abstract class MelsanorDataContextBase : System.Data.Linq.DataContext
     {

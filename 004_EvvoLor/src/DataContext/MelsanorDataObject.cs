@@ -215,7 +215,7 @@ namespace EvvoLor.DataContext
             {
                 // The casts force a reference comparison, so any overloaded == on MelsanorObject
                 // is bypassed and a different but equal instance still raises both events.
-                if ((object)_melsanorObject != (object)value)
+                if (_melsanorObject != value)
                 {
                     NotifyPropertyChanging("melsanorObject");
                     _melsanorObject = value;

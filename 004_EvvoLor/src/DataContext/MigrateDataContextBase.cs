@@ -7,7 +7,7 @@ using Ionic.Zlib;
 using System.IO.IsolatedStorage;
 using System.Linq.Expressions;
 
-namespace     EvvoLor.DataContext
+namespace EvvoLor.DataContext
 {
     internal abstract class MigrateDataContextBase : MelsanorDataContextBase
     {

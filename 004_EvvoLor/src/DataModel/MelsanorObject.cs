@@ -4,7 +4,7 @@ using System.Data.Linq;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 
-namespace     EvvoLor.DataModel
+namespace EvvoLor.DataModel
 {
     /// <summary>
     /// Base for all synced objects. Setters raise PropertyChanging before and PropertyChanged after
