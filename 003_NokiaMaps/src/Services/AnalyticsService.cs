@@ -271,16 +271,14 @@ namespace Nokia.Maps.Services
             // Events are logged only when analytics is on, a session exists, and the configured
             // level includes the activity's level: usage events are logged at UsageEvents,
             // KeyPerformanceIndicators and All, and never at None.
-            if (AnalyticsEnabled && ((int)_nacLogLevel >= (int)GetRequestLogLevel(NACActivity)) && _nac != null)
+            if (AnalyticsEnabled && (_nacLogLevel >= GetRequestLogLevel(NACActivity)) && _nac != null)
             {
                 if (String.IsNullOrEmpty(_currentPage))
                 {
                     GetMainFrame();
                 }
-                Dictionary<string, string> parameterDictionary = null;
                 parameters = PerformClassWiseParameterInjections(parameters);
-                parameterDictionary = FormatParametersForNACRequest(parameters);
-                AnalyticsSession.Log(_currentPage, ((object)NACActivity).ToString(), parameterDictionary);
+                AnalyticsSession.Log(_currentPage, NACActivity.ToString(), FormatParametersForNACRequest(parameters));
             }
         }
 
@@ -502,8 +500,6 @@ namespace Nokia.Maps.Services
 
         private string GetPageName(string path)
         {
-            string name = string.Empty;
-
             // The page name is the last word before ".xaml", so "/Views/PlacePage.xaml?id=1" gives
             // "PlacePage". A path without .xaml gives an empty string.
             if (pageRegEx.IsMatch(path))
@@ -511,7 +507,7 @@ namespace Nokia.Maps.Services
                 Match m = pageRegEx.Match(path);
                 return m.Value.Replace(".xaml", string.Empty);
             }
-            return name;
+            return string.Empty;
         }
 
         private void OnActivated(object sender, ActivatedEventArgs e)
@@ -571,14 +567,10 @@ namespace Nokia.Maps.Services
             // the per-session counters after tombstoning. OnClosing then reports totals for the
             // whole session.
             AppSettings.Save(REFERENCETIME, _appStartupDuration);
-            int lastRequestInfo = _nearbyRequestInfo.Count;
-            AppSettings.Save(NEARBYLASTREQUESTINFO, lastRequestInfo);
-            lastRequestInfo = _placeRequestInfo.Count;
-            AppSettings.Save(PLACELASTREQUESTINFO, lastRequestInfo);
-            lastRequestInfo = _directionsRequestInfo.Count;
-            AppSettings.Save(DIRECTIONSLASTREQUESTINFO, lastRequestInfo);
-            lastRequestInfo = _searchRequestInfo.Count;
-            AppSettings.Save(SEARCHLASTREQUESTINFO, lastRequestInfo);
+            AppSettings.Save(NEARBYLASTREQUESTINFO, _nearbyRequestInfo.Count);
+            AppSettings.Save(PLACELASTREQUESTINFO, _placeRequestInfo.Count);
+            AppSettings.Save(DIRECTIONSLASTREQUESTINFO, _directionsRequestInfo.Count);
+            AppSettings.Save(SEARCHLASTREQUESTINFO, _searchRequestInfo.Count);
             AppSettings.Save(CURRENTPAGENAME, _currentPage);
         }
 
@@ -605,14 +597,14 @@ namespace Nokia.Maps.Services
 
             if (PlacesRequest.GetCurrent() != null)
             {
-                ((IResultSource)PlacesRequest.GetCurrent()).AddCommandCompletedListener(new CommandCompletedListener(this.CalculateResponseDuration));
-                ((IResultSource)PlacesRequest.GetCurrent()).AddRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnRequestStarted));
+                PlacesRequest.GetCurrent().AddCommandCompletedListener(new CommandCompletedListener(this.CalculateResponseDuration));
+                PlacesRequest.GetCurrent().AddRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnRequestStarted));
             }
 
             if (DirectionsSourceHost.GetCurrent() != null)
             {
-                ((IResultSource)DirectionsSourceHost.GetCurrent()).AddCommandCompletedListener(new CommandCompletedListener(this.OnDirectionsCompleted));
-                ((IResultSource)DirectionsSourceHost.GetCurrent()).AddRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnDirectionsStarted));
+                DirectionsSourceHost.GetCurrent().AddCommandCompletedListener(new CommandCompletedListener(this.OnDirectionsCompleted));
+                DirectionsSourceHost.GetCurrent().AddRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnDirectionsStarted));
             }
 
             if (Geocode.Current != null)
@@ -623,8 +615,8 @@ namespace Nokia.Maps.Services
 
             if (AddressLookup.GetCurrent() != null)
             {
-                ((IResultSource)AddressLookup.GetCurrent()).AddRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnAddressLookupStarted));
-                ((IResultSource)AddressLookup.GetCurrent()).AddCommandCompletedListener(new CommandCompletedListener(this.ActionCompleted));
+                AddressLookup.GetCurrent().AddRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnAddressLookupStarted));
+                AddressLookup.GetCurrent().AddCommandCompletedListener(new CommandCompletedListener(this.ActionCompleted));
             }
 
             if (Favorites.GetCurrent() != null)
@@ -644,14 +636,14 @@ namespace Nokia.Maps.Services
 
             if (PlacesRequest.GetCurrent() != null)
             {
-                ((IResultSource)PlacesRequest.GetCurrent()).RemoveCommandCompletedListener(new CommandCompletedListener(this.CalculateResponseDuration));
-                ((IResultSource)PlacesRequest.GetCurrent()).RemoveRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnRequestStarted));
+                PlacesRequest.GetCurrent().RemoveCommandCompletedListener(new CommandCompletedListener(this.CalculateResponseDuration));
+                PlacesRequest.GetCurrent().RemoveRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnRequestStarted));
             }
 
             if (DirectionsSourceHost.GetCurrent() != null)
             {
-                ((IResultSource)DirectionsSourceHost.GetCurrent()).RemoveCommandCompletedListener(new CommandCompletedListener(this.OnDirectionsCompleted));
-                ((IResultSource)DirectionsSourceHost.GetCurrent()).RemoveRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnDirectionsStarted));
+                DirectionsSourceHost.GetCurrent().RemoveCommandCompletedListener(new CommandCompletedListener(this.OnDirectionsCompleted));
+                DirectionsSourceHost.GetCurrent().RemoveRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnDirectionsStarted));
             }
 
             if (Geocode.Current != null)
@@ -662,8 +654,8 @@ namespace Nokia.Maps.Services
 
             if (AddressLookup.GetCurrent() != null)
             {
-                ((IResultSource)AddressLookup.GetCurrent()).RemoveRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnAddressLookupStarted));
-                ((IResultSource)AddressLookup.GetCurrent()).RemoveCommandCompletedListener(new CommandCompletedListener(this.ActionCompleted));
+                AddressLookup.GetCurrent().RemoveRequestStartedHandler(new EventHandler<ResponseEventArgs>(this.OnAddressLookupStarted));
+                AddressLookup.GetCurrent().RemoveCommandCompletedListener(new CommandCompletedListener(this.ActionCompleted));
             }
 
             if (Favorites.GetCurrent() != null)
@@ -758,7 +750,7 @@ namespace Nokia.Maps.Services
                                 string suggestionText = item as string;
                                 if (!string.IsNullOrEmpty(suggestionText))
                                 {
-                                    List<string> suggestions = new List<string>((string[])(_suggestionRequestInfo.Data as string[]));
+                                    List<string> suggestions = new List<string>(_suggestionRequestInfo.Data as string[]);
                                     _searchRequestInfo.Rank2 = suggestions.IndexOf(suggestionText);
                                 }
                             }
@@ -1205,7 +1197,7 @@ namespace Nokia.Maps.Services
                         NACParameters = NACActivity.PlaceDetailPageAccessed;
                         // A place without a place id is an address, a place with a region is a
                         // region, and anything else is a place.
-                        string pageType = string.IsNullOrEmpty(((PlaceDetails)curPlace).GetPlaceId()) ? "Address" : ((PlaceDetails)curPlace).GetRegion() != null ? "Region" : "Place";
+                        string pageType = string.IsNullOrEmpty(curPlace.GetPlaceId()) ? "Address" : curPlace.GetRegion() != null ? "Region" : "Place";
                         if (_placeRequestInfo.Data is Dictionary<object, object>)
                         {
                             Dictionary<object, object> placeNACParameters = _placeRequestInfo.Data as Dictionary<object, object>;
@@ -1219,7 +1211,7 @@ namespace Nokia.Maps.Services
                         }
 
                         NACCustomParameters.AddIfValidKey(NACLogParameters.Type, pageType);
-                        NACCustomParameters.AddIfValidKey(NACLogParameters.PlaceId, ((PlaceDetails)curPlace).GetPlaceId());
+                        NACCustomParameters.AddIfValidKey(NACLogParameters.PlaceId, curPlace.GetPlaceId());
                         SwitchPlacesOnPlaceWrapper(_placeRequestInfo.Data as Dictionary<object, object>, curPlace);
                         NACRequestInfoNullable = _placeRequestInfo;
                     }
@@ -1388,7 +1380,7 @@ namespace Nokia.Maps.Services
                         TimeSpan daysElapsed = DateTime.Now.Subtract(retrieved.Created);
                         // The stored id is reused only while it is younger than 30 days. Otherwise
                         // it falls through and a new id is written with a fresh Created time.
-                        if ((double)USERID_EXPIRES_AFTER_DAYS > daysElapsed.TotalDays)
+                        if (USERID_EXPIRES_AFTER_DAYS > daysElapsed.TotalDays)
                         {
                             _cachedUserID = retrieved;
                             return _cachedUserID.UserId;

@@ -101,7 +101,7 @@ namespace Nokia.Maps.UIComponents
                         compassCapable = 0; // no resource setting found
                     }
                 }
-                return (compassCapable == 1) ? true : false;
+                return compassCapable == 1;
             }
         }
 
@@ -267,11 +267,11 @@ namespace Nokia.Maps.UIComponents
         void InializeCompassService()
         {
             //default values
-            int cTime = (int)currentCompass.TimeBetweenUpdates.Milliseconds;
+            int cTime = currentCompass.TimeBetweenUpdates.Milliseconds;
             // Sample count is the panning interval divided by the sensor update interval; e.g. 320
             // ms over a 20 ms interval gives 16 samples. Only the Milliseconds component of the
             // interval is read, so a zero value would divide by zero.
-            compassDeltaSmoothOutSamples = (int)(isPanningUpdateIntervalTime / cTime);
+            compassDeltaSmoothOutSamples = isPanningUpdateIntervalTime / cTime;
             compassDeltas = new double[compassDeltaSmoothOutSamples];
         }
 
@@ -409,7 +409,7 @@ namespace Nokia.Maps.UIComponents
 
             AnimateCompassRotation(currentCompass.CurrentValue.TrueHeading);
 
-            MapEvents.Current.Publish(this, new EventArgsProxy((object)true));
+            MapEvents.Current.Publish(this, new EventArgsProxy(true));
             MapEvents.Current.CalibrationComplete += HideCalibrationControl;
         }
 
@@ -425,7 +425,7 @@ namespace Nokia.Maps.UIComponents
 
             AnimateCompassRotation(currentCompass.CurrentValue.TrueHeading);
 
-            MapEvents.Current.Publish(this, new EventArgsProxy((object)true));
+            MapEvents.Current.Publish(this, new EventArgsProxy(true));
         }
 
         void currentCompass_Calibrate(object sender, CalibrationEventArgs e)

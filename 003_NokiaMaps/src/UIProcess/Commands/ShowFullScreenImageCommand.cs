@@ -36,10 +36,7 @@ namespace Nokia.Maps.UIProcess.Commands
     				{
     					Images = images
     				});
-    				Application.Current.Navigate(new Uri(string.Format(CultureInfo.InvariantCulture, "/Nokia.Maps;component/UIProcess/FullScreenImagePage.xaml?index={0}", new object[]
-    				{
-    					index
-    				}), UriKind.Relative));
+    				Application.Current.Navigate(new Uri(string.Format(CultureInfo.InvariantCulture, "/Nokia.Maps;component/UIProcess/FullScreenImagePage.xaml?index={0}", index), UriKind.Relative));
 			    }
 			}
 		}
@@ -54,12 +51,12 @@ namespace Nokia.Maps.UIProcess.Commands
             	for (int i =0; i < _parameter.Place.Gallery.Galleries.Length; i++)
             	{
                     PlaceImageReference category = _parameter.Place.Gallery.Galleries[i].Category;
-					if (category != null && ((PlaceEntity)category).Category == ((PlaceEntity)actImage.Category).Category)
+					if (category != null && category.Category == actImage.Category.Category)
                     {
 						foreach (PlaceImage item in _parameter.Place.Images.Items)
 						{
                             // Images without a category belong to no gallery.
-                            if (item.Category != null && ((PlaceEntity)category).Category == ((PlaceEntity)item.Category).Category)
+                            if (item.Category != null && category.Category == item.Category.Category)
 							{
 								imagesList.Add(item);
 							}
