@@ -43,7 +43,7 @@ namespace Nokia.Maps.Services
         private readonly string USERID_VALID;
         private readonly string REQUEST_ID;
         private readonly string UNIQUEID;
-        private SessionRequest _appId = null;
+        private SessionRequest _sessionRequest = null;
         private bool _analyticsEnabled = false;
         private long _appStartupDuration;
         private string _currentPage;
@@ -196,8 +196,8 @@ namespace Nokia.Maps.Services
                         GetMainFrame();
 
                     //Create the request info object
-                    _appId = new SessionRequest(GetUserId(), this.GetNACRequestID(), FormatFromPlace(requestKind, place));
-                    return _appId;
+                    _sessionRequest = new SessionRequest(GetUserId(), this.GetNACRequestID(), FormatFromPlace(requestKind, place));
+                    return _sessionRequest;
                 }
             }
             return null;
@@ -232,11 +232,11 @@ namespace Nokia.Maps.Services
         {
             string page = string.Empty, relativeID = string.Empty;
             // A suggestion gets the suggestion request id plus the rank the user chose, which is
-            // set in ActionStarted. Rank2 is -1 when no suggestion was picked.
-            if (requestKind == RequestKind.suggest && _searchRequestInfo.Rank2 > -1)
+            // set in ActionStarted. Rank is -1 when no suggestion was picked.
+            if (requestKind == RequestKind.suggest && _searchRequestInfo.Rank > -1)
             {
                 page = _suggestionRequestInfo.RequestId;
-                relativeID = _searchRequestInfo.Rank2.ToString();
+                relativeID = _searchRequestInfo.Rank.ToString();
             }
             else if (place != null && !String.IsNullOrEmpty(_currentRequestID))
             {
@@ -742,7 +742,7 @@ namespace Nokia.Maps.Services
                         logRequest = false;
                         // The rank is reset first, so it stays -1 when the text is empty or not
                         // among the last suggestions. IndexOf also returns -1 for a missing text.
-                        _searchRequestInfo.Rank2 = -1;
+                        _searchRequestInfo.Rank = -1;
                         if (_suggestionRequestInfo.Data is string[])
                         {
                             if (e.CustomParameters.TryGetValue(NACObjectKeys.Context, out item))
@@ -751,7 +751,7 @@ namespace Nokia.Maps.Services
                                 if (!string.IsNullOrEmpty(suggestionText))
                                 {
                                     List<string> suggestions = new List<string>(_suggestionRequestInfo.Data as string[]);
-                                    _searchRequestInfo.Rank2 = suggestions.IndexOf(suggestionText);
+                                    _searchRequestInfo.Rank = suggestions.IndexOf(suggestionText);
                                 }
                             }
                         }
@@ -954,7 +954,7 @@ namespace Nokia.Maps.Services
                 _placeRequestInfo.Data = NACParameters;
                 if (NACParameters.TryGetValue(NACObjectKeys.Context, out value))
                 {
-                    currentPlaceInRequestInfo.Context2 = value.ToString();
+                    currentPlaceInRequestInfo.Context = value.ToString();
                 }
             }
 
@@ -1039,7 +1039,7 @@ namespace Nokia.Maps.Services
         {
             if (_placeWrapperStack.Count > 0)
             {
-                return _placeWrapperStack.Peek().Context2;
+                return _placeWrapperStack.Peek().Context;
             }
             return string.Empty;
         }
@@ -1058,14 +1058,14 @@ namespace Nokia.Maps.Services
                     }
                     else
                     {
-                        return GetOriginalPlaceResult(place);
+                        return GetOriginalPlaceRequestID(place);
                     }
                 }
             }
             return string.Empty;
         }
 
-        private string GetOriginalPlaceResult(PlaceDetails place)
+        private string GetOriginalPlaceRequestID(PlaceDetails place)
         {
             if (_mainFrame != null && _mainFrame.BackStack != null)
             {
@@ -1142,7 +1142,7 @@ namespace Nokia.Maps.Services
                 case RequestKind.nearby:
                     // The nearby state lives on top of _placeInfoStack, and a struct cannot be
                     // changed in place inside a Stack. So the top entry is popped, updated and
-                    // pushed back. An empty stack gets a fresh RequestState whose Rank2 is 0, not
+                    // pushed back. An empty stack gets a fresh RequestState whose Rank is 0, not
                     // the -1 that CreateNACRequestInfo sets.
                     RequestState lastRequestInfo = _placeInfoStack.Count > 0 ? _placeInfoStack.Pop() : new RequestState();
                     _placeInfoStack.Push(SetNACRequestInfo(lastRequestInfo, e));
@@ -1173,7 +1173,7 @@ namespace Nokia.Maps.Services
 
             DateTime responseTime = DateTime.Now;
 
-            NACActivity NACParameters = NACActivity.None;
+            NACActivity NACActivity = NACActivity.None;
             bool logNACActivity = false;
             RequestState? NACRequestInfoNullable = null;
 
@@ -1193,8 +1193,8 @@ namespace Nokia.Maps.Services
                         // A place opened from earlier results takes that result's request id. A
                         // null result keeps the current id, though the empty string returned when
                         // nothing is found overwrites it.
-                        _placeRequestInfo.RequestId = GetOriginalPlaceResult(curPlace) ?? _placeRequestInfo.RequestId;
-                        NACParameters = NACActivity.PlaceDetailPageAccessed;
+                        _placeRequestInfo.RequestId = GetOriginalPlaceRequestID(curPlace) ?? _placeRequestInfo.RequestId;
+                        NACActivity = NACActivity.PlaceDetailPageAccessed;
                         // A place without a place id is an address, a place with a region is a
                         // region, and anything else is a place.
                         string pageType = string.IsNullOrEmpty(curPlace.GetPlaceId()) ? "Address" : curPlace.GetRegion() != null ? "Region" : "Place";
@@ -1217,13 +1217,13 @@ namespace Nokia.Maps.Services
                     }
                     break;
                 case RequestKind.search:
-                    NACParameters = NACActivity.Search;
+                    NACActivity = NACActivity.Search;
                     logNACActivity = true;
                     NACRequestInfoNullable = _searchRequestInfo;
-                    if (_searchRequestInfo.Rank2 > -1)
+                    if (_searchRequestInfo.Rank > -1)
                     {
-                        NACCustomParameters.Add(NACLogParameters.SearchSuggestionRank, _searchRequestInfo.Rank2);
-                        _searchRequestInfo.Rank2 = -1;
+                        NACCustomParameters.Add(NACLogParameters.SearchSuggestionRank, _searchRequestInfo.Rank);
+                        _searchRequestInfo.Rank = -1;
                     }
                     // A completed search uses up the pending suggestion list and its rank, so the
                     // next search starts without them.
@@ -1241,7 +1241,7 @@ namespace Nokia.Maps.Services
                     NACRequestInfoNullable = _placeInfoStack.Peek();
                     break;
                 case RequestKind.nearby_search:
-                    NACParameters = NACActivity.NearbyPlaceQuery;
+                    NACActivity = NACActivity.NearbyPlaceQuery;
                     logNACActivity = true;
                     _nearbyRequestInfo = SetPlaceNACRequestInfo(_nearbyRequestInfo, appRequest);
                     NACRequestInfoNullable = _nearbyRequestInfo;
@@ -1249,13 +1249,13 @@ namespace Nokia.Maps.Services
                     NACCustomParameters.AddIfValidKey(NACObjectKeys.SkipPlaceStackCheck, true);
                     break;
                 case RequestKind.upload_photo:
-                    NACParameters = NACActivity.UploadPhoto;
+                    NACActivity = NACActivity.UploadPhoto;
                     NACRequestInfoNullable = _uploadPhoto;
                     NACCustomParameters = _uploadPhoto.Data as Dictionary<object, object>;
 
                     break;
                 case RequestKind.upload_review:
-                    NACParameters = NACActivity.UploadReview;
+                    NACActivity = NACActivity.UploadReview;
                     NACRequestInfoNullable = _uploadReview;
                     NACCustomParameters = _uploadReview.Data as Dictionary<object, object>;
 
@@ -1266,7 +1266,7 @@ namespace Nokia.Maps.Services
             // ignored instead of being timed against the newer request's StartTime.
             if (NACRequestInfoNullable.HasValue && appRequest.GetSessionId() == NACRequestInfoNullable.Value.SessionId)
             {
-                this.SetMethodOutcome(NACRequestInfoNullable.Value, NACParameters, NACCustomParameters, appRequest, responseTime, logNACActivity);
+                this.SetMethodOutcome(NACRequestInfoNullable.Value, NACActivity, NACCustomParameters, appRequest, responseTime, logNACActivity);
             }
         }
 
@@ -1423,7 +1423,7 @@ namespace Nokia.Maps.Services
 
         private RequestState CreateNACRequestInfo()
         {
-            // Rank2 starts at -1, meaning no suggestion was chosen. SessionId Guid.Empty matches
+            // Rank starts at -1, meaning no suggestion was chosen. SessionId Guid.Empty matches
             // no real response until a request has started.
             return new RequestState()
             {
@@ -1432,7 +1432,7 @@ namespace Nokia.Maps.Services
                 Count = 0,
                 Data = null,
                 StartTime = DateTime.MinValue,
-                Rank2 = -1
+                Rank = -1
             };
         }
 
@@ -1642,9 +1642,9 @@ namespace Nokia.Maps.Services
             public int Count;
             public Guid SessionId;
             public string RequestId;
-            public int Rank2;
+            public int Rank;
             public object Data;
-            public string Context2;
+            public string Context;
         }
 
         public struct UserInfo
