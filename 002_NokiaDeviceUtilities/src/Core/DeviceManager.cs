@@ -96,8 +96,8 @@ namespace Nokia.Device.Utilities.Core
                 // and freed once read.
                 // The returned length is trusted to be at most 32.
                 byte[] imeiData = new byte[32];
-                Microsoft.Phone.InteropServices.GCHandle bufferText = Microsoft.Phone.InteropServices.GCHandle.Alloc(imeiData, GCHandleType.Pinned);
-                IntPtr imei = bufferText.AddrOfPinnedObject();
+                Microsoft.Phone.InteropServices.GCHandle bufferHandle = Microsoft.Phone.InteropServices.GCHandle.Alloc(imeiData, GCHandleType.Pinned);
+                IntPtr imei = bufferHandle.AddrOfPinnedObject();
                 int imeiLength = 0;
                 _platform.GetDeviceIdBytes(imei, out imeiLength);
 
@@ -111,7 +111,7 @@ namespace Nokia.Device.Utilities.Core
                     string imeiString = Encoding.UTF8.GetString(imeiDevice, 0, imeiLength);
                     deviceData = new DeviceData(imeiString);
                 }
-                bufferText.Free();
+                bufferHandle.Free();
             }
             return deviceData;
         }
@@ -137,8 +137,8 @@ namespace Nokia.Device.Utilities.Core
             if (_available)
             {
                 byte[] imsiBuffer = new byte[32];
-                Microsoft.Phone.InteropServices.GCHandle bufferText = Microsoft.Phone.InteropServices.GCHandle.Alloc(imsiBuffer, GCHandleType.Pinned);
-                IntPtr imsi = bufferText.AddrOfPinnedObject();
+                Microsoft.Phone.InteropServices.GCHandle bufferHandle = Microsoft.Phone.InteropServices.GCHandle.Alloc(imsiBuffer, GCHandleType.Pinned);
+                IntPtr imsi = bufferHandle.AddrOfPinnedObject();
                 int imsiLength = 0;
                 _platform.GetSimIdBytes(imsi, out imsiLength);
                 if (imsiLength > 0)
@@ -177,7 +177,7 @@ namespace Nokia.Device.Utilities.Core
                         simData = new SimData(subscriberId, Convert.ToString(mcc), mncString, CalculateBaseMSIN(subscriberId, mcc, mncString), Convert.ToString(lac), Convert.ToString(cellId));
                     }
                 }
-                bufferText.Free();
+                bufferHandle.Free();
             }
             return simData;
         }
